@@ -28,7 +28,7 @@ namespace UnityEngine
         /// </summary>
         public WWW(string url)
         {
-            Load(() => _client.GetAsync(url));
+            _ = Load(() => _client.GetAsync(url));
         }
 
         /// <summary>
@@ -36,7 +36,7 @@ namespace UnityEngine
         /// </summary>
         public WWW(string url, WWWForm form)
         {
-            Load(() => _client.PostAsync(url, new FormUrlEncodedContent(form.fields)));
+            _ = Load(() => _client.PostAsync(url, new FormUrlEncodedContent(form.fields)));
         }
 
         public bool isDone
@@ -56,7 +56,7 @@ namespace UnityEngine
             return WebUtility.UrlEncode(s);
         }
 
-        async void Load(Func<Task<HttpResponseMessage>> send)
+        async Task Load(Func<Task<HttpResponseMessage>> send)
         {
             try
             {
