@@ -126,8 +126,8 @@ namespace Shell
                 }
             }
 
-            // The list was only sorted in the equal-count branch, so a stored list can be
-            // unsorted; the next call then sees it as changed.
+            // Stored sorted, so the next call can compare it with its own sorted list.
+            lst.Sort(PointSortCompare);
             _lstAllPoints = new List<SLeaguePoint>(lst);
 
             SplitPoints();
