@@ -122,9 +122,7 @@ namespace Shell
         /// </summary>
         void GenerateMesh(List<SLeagueEdge> lstEdges, bool inner)
         {
-            // Must equal Consts.MeshCornerCount, because the sin and cos tables are indexed up to
-            // that count.
-            int cornerCount = 4;
+            int cornerCount = Consts.MeshCornerCount;
 
             int lstCount = lstEdges.Count;
             if (lstCount == 0)
