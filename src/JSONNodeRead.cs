@@ -11,16 +11,16 @@ namespace Shell
     /// </summary>
     public class JsonNodeRead
     {
-        private JsonData _po;
+        private JsonData _node;
 
-        public JsonNodeRead(JsonData po)
+        public JsonNodeRead(JsonData node)
         {
-            _po = po;
+            _node = node;
         }
 
         public JsonNodeRead(string str)
         {
-            _po = JsonMapper.ToObject(str);
+            _node = JsonMapper.ToObject(str);
         }
 
         /// <summary>
@@ -32,7 +32,7 @@ namespace Shell
             List<JsonNodeRead> lst = new List<JsonNodeRead>();
             if (this.Contains(name))
             {
-                JsonData j = _po[name];
+                JsonData j = _node[name];
                 if (j.IsArray)
                 {
                     for (int i = 0, iMax = j.Count; i < iMax; i ++)
@@ -54,19 +54,19 @@ namespace Shell
         public JsonNodeRead GetNode(string name)
         {
             // No Contains check, so a missing key is left to LitJson's indexer.
-            return new JsonNodeRead(_po[name]);
+            return new JsonNodeRead(_node[name]);
         }
 
         public bool Contains(string key)
         {
-            return ((IDictionary)_po).Contains(key);
+            return ((IDictionary)_node).Contains(key);
         }
 
         #region Read
         public int Int(string name, int def)
         {
             if (!this.Contains(name)) return def;
-            JsonData j = _po[name];
+            JsonData j = _node[name];
             if (j == null) return def;
             if (j.IsInt)
             {
@@ -94,7 +94,7 @@ namespace Shell
         public long Long(string name, long def)
         {
             if (!this.Contains(name)) return def;
-            JsonData j = _po[name];
+            JsonData j = _node[name];
             if (j == null) return def;
             if (j.IsInt)
             {
@@ -124,7 +124,7 @@ namespace Shell
         public float Float(string name, float def)
         {
             if (!this.Contains(name)) return def;
-            JsonData j = _po[name];
+            JsonData j = _node[name];
             if (j == null) return def;
             if (j.IsDouble)
             {
@@ -153,7 +153,7 @@ namespace Shell
         public string Str(string name, string def)
         {
             if (!this.Contains(name)) return def;
-            JsonData j = _po[name];
+            JsonData j = _node[name];
             if (j == null) return def;
             if (j.IsString)
             {
