@@ -153,7 +153,7 @@ namespace Shell
 
             int vectorsCount = lstCount * 2 * cornerCount;
             Vector3[] vectors = new Vector3[vectorsCount];
-            int[] tringles = new int[vectorsCount * 3];
+            int[] triangles = new int[vectorsCount * 3];
             Color32[] colors = new Color32[vectorsCount];
 
             for (int i = 0, iMax = lstEdges.Count; i < iMax; i++)
@@ -211,30 +211,30 @@ namespace Shell
             // triangles, wrapping at both ends.
             for (int i = 0, iMax = vectorsCount/2; i < iMax; i++)
             {
-                tringles[trCount++] = i;
+                triangles[trCount++] = i;
 
                 int i2 = i - 1;
                 if (i2 < 0)
                 {
                     i2 += iMax;
                 }
-                tringles[trCount++] = i2 + iMax;
-                tringles[trCount++] = i + iMax;
+                triangles[trCount++] = i2 + iMax;
+                triangles[trCount++] = i + iMax;
 
-                tringles[trCount++] = i;
-                tringles[trCount++] = i + iMax;
+                triangles[trCount++] = i;
+                triangles[trCount++] = i + iMax;
 
                 i2 = i + 1;
                 if (i2 >= iMax)
                 {
                     i2 -= iMax;
                 }
-                tringles[trCount++] = i2;
+                triangles[trCount++] = i2;
                 
             }
 
             _mf.mesh.vertices = vectors;
-            _mf.mesh.triangles = tringles;
+            _mf.mesh.triangles = triangles;
 
             _mf.mesh.colors32 = colors;
         }
