@@ -38,8 +38,7 @@ namespace Shell
 
         static public Http Create(string url, bool isGet)
         {
-            Http http = new Http(url, isGet);
-            return http;
+            return new Http(url, isGet);
         }
 
         /// <summary>
